@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -17,7 +18,7 @@ namespace pellalia
             Byte[] toEncryptArray = Encoding.UTF8.GetBytes(str);//转成UTF-8      
             RijndaelManaged rm = new RijndaelManaged
             {
-                Key = Encoding.UTF8.GetBytes(key),
+                Key = Encoding.UTF8.GetBytes(key).Take(32).ToArray(),
                 Mode = CipherMode.ECB,
                 Padding = PaddingMode.PKCS7
             };
@@ -37,7 +38,7 @@ namespace pellalia
                 Byte[] toEncryptArray = Convert.FromBase64String(str);
                 RijndaelManaged rm = new RijndaelManaged
                 {
-                    Key = Encoding.UTF8.GetBytes(key),
+                    Key = Encoding.UTF8.GetBytes(key).Take(32).ToArray(),
                     Mode = CipherMode.ECB,
                     Padding = PaddingMode.PKCS7
                 };

@@ -84,6 +84,7 @@ namespace pellalia
                          && a.Element("url").Value.Equals(url)
                          && a.Element("password").Value.Equals(password))
                          select a; //选择节点
+                if (!ms.Any()) return u; //没有匹配的节点
                 ms.Remove(); //删除节点
                 mydoc.Save(data_path); //保存至XML文档
                 u.url = url;

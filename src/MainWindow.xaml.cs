@@ -228,11 +228,12 @@ namespace pellalia
                 return;
             }
 
+            string old_url = this._old_url, old_name = this._old_name, old_password = this._old_password;
             if (!string.IsNullOrEmpty(_old_password))
             {
-                this._old_url = AesClass.AesEncrypt(_old_url, _old_password);
-                this._old_name = AesClass.AesEncrypt(_old_name, _old_password);
-                this._old_password = AesClass.AesEncrypt(_old_password, "YOUR_KEY_HERE");
+                old_url = AesClass.AesEncrypt(_old_url, _old_password);
+                old_name = AesClass.AesEncrypt(_old_name, _old_password);
+                old_password = AesClass.AesEncrypt(_old_password, "YOUR_KEY_HERE");
 
             }
 
@@ -243,7 +244,7 @@ namespace pellalia
                 pass = AesClass.AesEncrypt(pass, "YOUR_KEY_HERE");
             }
 
-            Data_Url du = Date_xml.DelUrl(this._old_url, this._old_name, this._old_password);
+            Data_Url du = Date_xml.DelUrl(old_url, old_name, old_password);
 
             if (string.IsNullOrEmpty(du.url))
             {
@@ -251,16 +252,16 @@ namespace pellalia
             }
             else
             {
-                _urlDataList.RemoveAll(rm => rm.url == this._old_url && rm.name == this._old_name && rm.password == this._old_password);
+                _urlDataList.RemoveAll(rm => rm.url == old_url && rm.name == old_name && rm.password == old_password);
 
-                if (string.IsNullOrEmpty(du.url))
+                Data_Url du_new = Date_xml.AddUrl(url, name, pass);
+                if (string.IsNullOrEmpty(du_new.url))
                 {
                     MessageBox.Show("更新失败");
 
                 }
                 else
                 {
-                    Data_Url du_new = Date_xml.AddUrl(url, name, pass);
                     _urlDataList.Add(du_new);
                     refreshUI();
                     MessageBox.Show("更新成功");

@@ -61,7 +61,7 @@ namespace pellalia
             catch(Exception ess)
             {
 
-                throw;
+                MessageBox.Show(ess.Message);
             }
         }
     }

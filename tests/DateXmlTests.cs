@@ -67,6 +67,8 @@ namespace pellalia
             Assert.Equal("http://s.example", AesClass.AesDecrypt(stored.url, pass));
             Assert.Equal("Secret", AesClass.AesDecrypt(stored.name, pass));
             Assert.Equal("", AesClass.AesDecrypt(stored.url, "wrong"));
+
+            Assert.Equal("http://s.example", AesClass.AesDecrypt(AesClass.AesEncrypt("http://s.example", "密码"), "密码"));
         }
     }
 }
