@@ -24,13 +24,13 @@ namespace pellalia
             XDocument mydoc = XDocument.Load(data_path);  //获取XML文件
             XElement root = mydoc.Element("Datas"); //获取根节点
             List<Data_Url> list = new List<Data_Url>();
-            foreach (XElement el_title in root.Descendants("Data"))//循环Data节点
+            foreach (XElement el_data in root.Descendants("Data"))//循环Data节点
             {
                 Data_Url new_du = new Data_Url();
 
-                new_du.url = el_title.Element("url").Value;//获取url值 
-                new_du.name = el_title.Element("name").Value;//获取name值 
-                new_du.password = el_title.Element("password").Value;//获取password值 
+                new_du.url = el_data.Element("url").Value;//获取url值 
+                new_du.name = el_data.Element("name").Value;//获取name值 
+                new_du.password = el_data.Element("password").Value;//获取password值 
                 list.Add(new_du);
 
             }
@@ -47,13 +47,13 @@ namespace pellalia
                 XDocument mydoc = XDocument.Load(data_path);  //获取XML文件
                 XElement el_datas = mydoc.Element("Datas"); //获取根节点
 
-                XElement upadte_node = new XElement("Data"); //新增Data节点
+                XElement data_node = new XElement("Data"); //新增Data节点
 
-                upadte_node.Add(new XElement("url", url));
-                upadte_node.Add(new XElement("name", name));
-                upadte_node.Add(new XElement("password", password));
+                data_node.Add(new XElement("url", url));
+                data_node.Add(new XElement("name", name));
+                data_node.Add(new XElement("password", password));
 
-                el_datas.Add(upadte_node); //添加节点到根节点
+                el_datas.Add(data_node); //添加节点到根节点
                 mydoc.Save(data_path);
 
                 u.url = url;

@@ -20,7 +20,7 @@ namespace pellalia
 
 
         List<Data_Url> _urlDataList = new List<Data_Url>();
-        List<Web_Item> _WehItemList = new List<Web_Item>();
+        List<Web_Item> _WebItemList = new List<Web_Item>();
 
         private string _old_url = "";
         private string _old_name = "";
@@ -62,18 +62,18 @@ namespace pellalia
 
         private Web_Item GetItem()
         {
-            for (int i = 0; i < _WehItemList.Count; i++)
+            for (int i = 0; i < _WebItemList.Count; i++)
             {
-                if (_WehItemList[i].Visibility == Visibility.Collapsed)
+                if (_WebItemList[i].Visibility == Visibility.Collapsed)
                 {
-                    return _WehItemList[i];
+                    return _WebItemList[i];
                 }
             }
 
             Web_Item newitem = new Web_Item();
             newitem.mainWin = this;
             _wp_all.Children.Add(newitem);
-            _WehItemList.Add(newitem);
+            _WebItemList.Add(newitem);
             return newitem;
 
         }
@@ -104,7 +104,7 @@ namespace pellalia
 
             #region 清除原始数据
             string keyword = _Search_word.Text;
-            foreach (Web_Item web in _WehItemList)
+            foreach (Web_Item web in _WebItemList)
             {
                 web.Visibility = Visibility.Collapsed;
             }
