@@ -62,7 +62,7 @@ namespace pellalia
 
                 return u;
             }
-            catch (Exception ess)
+            catch (Exception)
             {
                 return u;
             }
@@ -92,7 +92,7 @@ namespace pellalia
                 u.password = password;
 
             }
-            catch (Exception ess)
+            catch (Exception)
             {
 
             }

@@ -45,8 +45,7 @@ namespace pellalia
             _wp_all.Children.Clear();
             foreach(Data_Url u in _urlDataList)
             {
-                string pass = u.password;
-                if (string.IsNullOrEmpty(pass))
+                if (string.IsNullOrEmpty(u.password))
                 {
                     Web_Item wi = this.GetItem();
                     wi.Width = 294;
